@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.NetworkInformation;
+
+namespace HIPLib.Scanner {
+    /// <summary>
+    /// Keeps one UDP socket per local IPv4 address, each joined to the multicast group and always
+    /// listening. DataReceived is raised on the thread that completes the receive, not the
+    /// caller's.
+    /// </summary>
+    public class NetworkService : INetworkService {
+        private const int SIO_UDP_CONNRESET = -1744830452;
+
+        private List<Interface> _interfaces;
+
+        public event DataReceivedHandler DataReceived;
+
+        private IPAddress _multicastIPAddress;
+
+        private int _port;
+
+        public NetworkService() {
+            _interfaces = new List<Interface>();
+            Init(8002, "235.255.255.239");
+        }
+
+        // starts asynchronous receiving of a packet
+        private void RegistredReceive(Socket socket) {
+            EndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
+
+            // A new buffer is made for every receive because the next receive is armed before the
+            // previous buffer is read. It travels as the async state so the callback reads the
+            // matching one.
+            byte[] recieveBuffer = new byte[1536];
+            // ignore ICMP port unreachable
+            socket.IOControl((IOControlCode)SIO_UDP_CONNRESET, new byte[] { 0, 0, 0, 0 }, null);
+
+            // receive DataArgs to recieveBuffer
+            // data sent from remoteEP is available through the remoteEP variable
+            socket.BeginReceiveFrom(recieveBuffer, 0, recieveBuffer.Length, SocketFlags.None, ref remoteEP,
+                c => { OnDataReceived(c, socket); }, recieveBuffer);
+        }
+
+        // Completed asynchronous data reading procedure
+        private void OnDataReceived(IAsyncResult ar, Socket socket) {
+            // Re-armed first, so packets that arrive while subscribers run are still picked up.
+            RegistredReceive(socket);
+
+            EndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
+
+            // completed operation completes, retrieves DataArgs and data size
+            int size = socket.EndReceiveFrom(ar, ref remoteEP);
+
+            // getting DataArgs
+            byte[] data = ((byte[])ar.AsyncState).Take(size).ToArray();
+
+            // notify the subscribers(if any) of the appearance of data
+            if (DataReceived != null)
+                DataReceived(this, new DataArgs(data, ((remoteEP as IPEndPoint).Address)));
+        }
+
+        /// <summary>
+        /// Called by the constructor with the defaults and again on reconfiguration or recovery.
+        /// The list is rebuilt from the adapters present at that moment.
+        /// </summary>
+        public void Init(int port = 8002, string multicastIPAddress = "235.255.255.239") {
+            _interfaces.Clear();
+            _port = port;
+            _multicastIPAddress = IPAddress.Parse(multicastIPAddress);
+
+            // Each IPv4 address gets its own socket bound to port 0 (OS-chosen), so sends leave
+            // from that address and replies come back to it. A failure on one address is swallowed
+            // so the other addresses are still set up.
+            foreach (var itf in NetworkInterface.GetAllNetworkInterfaces()) {
+                var locIPs = itf.GetIPProperties().UnicastAddresses.Where(c => c.Address.AddressFamily == AddressFamily.InterNetwork && c.Address.Address != 0x0100007F);
+                foreach (var ip in locIPs) {
+                    try {
+                        var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                        socket.Bind(new IPEndPoint(ip.Address, 0));
+                        socket.EnableBroadcast = true;
+                        socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(_multicastIPAddress));
+                        
+                        _interfaces.Add(new HIPLib.Scanner.Interface(ip, socket));
+                        RegistredReceive(socket);
+                    }
+                    catch (Exception) { }
+                }     
+            }
+        }
+
+        public void SendBroadcast(byte[] data, UnicastIPAddressInformation address) {
+            // UnicastIPAddressInformation is compared by reference, so the address must be an
+            // instance returned by GetInterfacesIPAddress. Any other address throws.
+            var itf = _interfaces.FirstOrDefault(c => c.UnicastAddress == address);
+            if (itf == null)
+                throw new ArgumentNullException();
+
+            itf.Socket.SendTo(data, new IPEndPoint(IPAddress.Broadcast, _port));
+        }
+       
+        public void SendMulticast(byte[] data, UnicastIPAddressInformation address) {
+            var itf = _interfaces.FirstOrDefault(c => c.UnicastAddress == address);
+            if (itf == null)
+                throw new ArgumentNullException();
+
+            itf.Socket.SendTo(data, new IPEndPoint(_multicastIPAddress, _port));
+        }
+
+        public IEnumerable<UnicastIPAddressInformation> GetInterfacesIPAddress() {
+            // Returns a copy, so a caller looping over it is not disturbed when Init rebuilds the
+            // list.
+            return _interfaces.Select(c => c.UnicastAddress).ToList();
+        }
+
+        #region IDisposable pattern
+
+        // To detect redundant calls
+        private bool disposed = false;
+
+        // This code added to correctly implement the disposable pattern.
+        public void Dispose() {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        // Protected implementation of Dispose pattern
+        protected virtual void Dispose(bool disposing) {
+            if (disposed)
+                return;
+
+            // Only the explicit Dispose path closes the sockets. Called from the finalizer, it
+            // just marks the object disposed.
+            if (disposing) {
+                foreach (Interface coll in _interfaces) {
+                    coll.Dispose();
+                }
+                _interfaces = null;
+            }
+
+            disposed = true;
+        }
+
+        // This code added to correctly implement the disposable pattern.
+        ~NetworkService() {
+            Dispose(false);
+        }
+        #endregion
+    }
+}
