@@ -35,8 +35,9 @@ namespace HIPLib.Scanner {
             // previous buffer is read. It travels as the async state so the callback reads the
             // matching one.
             byte[] recieveBuffer = new byte[1536];
-            // ignore ICMP port unreachable
-            socket.IOControl((IOControlCode)SIO_UDP_CONNRESET, new byte[] { 0, 0, 0, 0 }, null);
+            // ignore ICMP port unreachable (a Windows-only control code)
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                socket.IOControl((IOControlCode)SIO_UDP_CONNRESET, new byte[] { 0, 0, 0, 0 }, null);
 
             // receive DataArgs to recieveBuffer
             // data sent from remoteEP is available through the remoteEP variable
@@ -47,7 +48,9 @@ namespace HIPLib.Scanner {
         // Completed asynchronous data reading procedure
         private void OnDataReceived(IAsyncResult ar, Socket socket) {
             // Re-armed first, so packets that arrive while subscribers run are still picked up.
-            RegistredReceive(socket);
+            // A socket closed by Dispose ends its receive here quietly.
+            try { RegistredReceive(socket); }
+            catch (ObjectDisposedException) { return; }
 
             EndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
 

@@ -143,7 +143,7 @@ namespace HIPLib.Scanner {
                 _sendTimer.Stop();
 
             if (SendTick != null)
-                SendTick(this, new TickEventArgs(_sendCount, _sendCountLimit));
+                SendTick(this, new TickEventArgs(_sendCountLimit, _sendCount));
         }
 
         private void SendMessage(Message message, bool isBroudcast) {
