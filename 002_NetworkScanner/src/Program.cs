@@ -1,0 +1,24 @@
+using System;
+using System.Windows.Forms;
+
+namespace NetworkScanner
+{
+
+    /// <summary>
+    /// Starts the desktop program.
+    /// </summary>
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.Run(new MainForm());
+        }
+    }
+
+
+}
