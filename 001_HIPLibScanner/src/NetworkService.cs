@@ -47,15 +47,20 @@ namespace HIPLib.Scanner {
 
         // Completed asynchronous data reading procedure
         private void OnDataReceived(IAsyncResult ar, Socket socket) {
-            // Re-armed first, so packets that arrive while subscribers run are still picked up.
-            // A socket closed by Dispose ends its receive here quietly.
-            try { RegistredReceive(socket); }
-            catch (ObjectDisposedException) { return; }
-
             EndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
+            int size;
 
-            // completed operation completes, retrieves DataArgs and data size
-            int size = socket.EndReceiveFrom(ar, ref remoteEP);
+            // A socket closed by Dispose ends its receive here quietly.
+            try {
+                // Re-armed first, so packets that arrive while subscribers run are still picked up.
+                RegistredReceive(socket);
+
+                // completed operation completes, retrieves DataArgs and data size
+                size = socket.EndReceiveFrom(ar, ref remoteEP);
+            }
+            catch (ObjectDisposedException) {
+                return;
+            }
 
             // getting DataArgs
             byte[] data = ((byte[])ar.AsyncState).Take(size).ToArray();
@@ -70,6 +75,8 @@ namespace HIPLib.Scanner {
         /// The list is rebuilt from the adapters present at that moment.
         /// </summary>
         public void Init(int port = 8002, string multicastIPAddress = "235.255.255.239") {
+            // The sockets of the list being replaced are closed, so none stays open after Dispose.
+            _interfaces.ForEach(c => c.Dispose());
             _interfaces.Clear();
             _port = port;
             _multicastIPAddress = IPAddress.Parse(multicastIPAddress);

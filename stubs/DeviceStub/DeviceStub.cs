@@ -23,6 +23,7 @@ namespace Stubs
         private readonly List<Dictionary<string, string>> _devices = new List<Dictionary<string, string>>();
         private readonly Dictionary<Dictionary<string, string>, string> _challenges = new Dictionary<Dictionary<string, string>, string>();
         private readonly Socket _socket;
+        private volatile bool _closed;
 
         public DeviceStub(string records, int port = 8002, string group = "235.255.255.239")
         {
@@ -53,6 +54,7 @@ namespace Stubs
 
         public void Dispose()
         {
+            _closed = true;
             _socket.Close();
         }
 
@@ -71,45 +73,43 @@ namespace Stubs
         private void Serve()
         {
             var buffer = new byte[1536];
-            while (true)
+            try
             {
-                EndPoint sender = new IPEndPoint(IPAddress.Any, 0);
-                int size;
-                try
+                while (true)
                 {
-                    size = _socket.ReceiveFrom(buffer, ref sender);
+                    EndPoint sender = new IPEndPoint(IPAddress.Any, 0);
+                    int size = _socket.ReceiveFrom(buffer, ref sender);
+                    string text = Encoding.UTF8.GetString(buffer, 0, size);
+                    if (text.StartsWith("hip/1.0"))
+                        Answer(text, sender);
                 }
-                catch (Exception)
-                {
-                    // Closed by Dispose.
-                    return;
-                }
+            }
+            catch (Exception) when (_closed)
+            {
+                // Closed by Dispose.
+            }
+        }
 
-                string text = Encoding.UTF8.GetString(buffer, 0, size);
-                if (!text.StartsWith("hip/1.0"))
-                    continue;
-                var request = Parse(text);
-                string kind;
-                request.TryGetValue("request", out kind);
-                Console.WriteLine("{0} from {1}", kind, sender);
+        private void Answer(string text, EndPoint sender)
+        {
+            var request = Parse(text);
+            string kind;
+            request.TryGetValue("request", out kind);
+            Console.WriteLine("{0} from {1}", kind, sender);
 
-                lock (_devices)
-                {
-                    foreach (var device in _devices)
-                    {
-                        string reply = null;
-                        if (kind == "echo")
-                            reply = "response:echo\n" + Fields(device);
-                        else if (kind == "x-discover" && Value(device, "x-discover") != "0")
-                            reply = "response:x-discover\nseq:" + Value(request, "seq") + "\n" + Fields(device);
-                        else if (kind == "x-config" && Value(device, "mac-address") == Value(request, "mac-address")
-                            && Value(device, "serial-number") == Value(request, "serial-number"))
-                            reply = "response:x-config\n" + Configure(device, request, text);
+            foreach (var device in _devices)
+            {
+                string reply = null;
+                if (kind == "echo")
+                    reply = "response:echo\n" + Fields(device);
+                else if (kind == "x-discover" && Value(device, "x-discover") != "0")
+                    reply = "response:x-discover\nseq:" + Value(request, "seq") + "\n" + Fields(device);
+                else if (kind == "x-config" && Value(device, "mac-address") == Value(request, "mac-address")
+                    && Value(device, "serial-number") == Value(request, "serial-number"))
+                    reply = "response:x-config\n" + Configure(device, request, text);
 
-                        if (reply != null)
-                            _socket.SendTo(Encoding.UTF8.GetBytes("hip/1.0\n" + reply), sender);
-                    }
-                }
+                if (reply != null)
+                    _socket.SendTo(Encoding.UTF8.GetBytes("hip/1.0\n" + reply), sender);
             }
         }
 

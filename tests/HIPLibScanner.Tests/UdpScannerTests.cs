@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using HIPLib.Scanner;
@@ -101,18 +102,21 @@ namespace HIPLibScanner.Tests
             var start = new ProcessStartInfo("mono", "\"" + new Uri(GetType().Assembly.CodeBase).LocalPath + "\"")
             {
                 UseShellExecute = false,
+                RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
             using (var release = Process.Start(start))
             {
+                release.StandardOutput.ReadToEndAsync();
                 string error = release.StandardError.ReadToEnd();
                 release.WaitForExit();
-                Assert.True(release.ExitCode == 0, error);
+                Assert.True(release.ExitCode == 0, "exit code " + release.ExitCode + " " + error);
             }
         }
 
         /// <summary>
-        /// The release as a program: scans, disposes the scanner, then scans with a new one.
+        /// The release as a program: scans, disposes the scanner (exit code 2 while one of its
+        /// sockets stays open), then scans with a new one (exit code 1 unless it lists both).
         /// </summary>
         public static int Main()
         {
@@ -123,6 +127,9 @@ namespace HIPLibScanner.Tests
                 scanner.Dispose();
                 // Lets the receives pending on the closed sockets complete.
                 Thread.Sleep(500);
+                // No socket stays bound to 10.77.0.1 (0100 4D0A in the kernel's table).
+                if (File.ReadAllText("/proc/net/udp").Contains(" 01004D0A:"))
+                    return 2;
 
                 using (var again = new UdpScanner(new NetworkService(), true))
                 {
