@@ -93,8 +93,7 @@ namespace Stubs
         private void Answer(string text, EndPoint sender)
         {
             var request = Parse(text);
-            string kind;
-            request.TryGetValue("request", out kind);
+            string kind = Value(request, "request");
             Console.WriteLine("{0} from {1}", kind, sender);
 
             foreach (var device in _devices)

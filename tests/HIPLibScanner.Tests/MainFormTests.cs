@@ -30,7 +30,6 @@ namespace HIPLibScanner.Tests
 
         private static void ScanThenApply()
         {
-            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
             using (new DeviceStub(Records))
             using (var form = new MainForm())
             {
