@@ -50,7 +50,8 @@ namespace HIPLib.Scanner {
             EndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
             int size;
 
-            // A socket closed by Dispose ends its receive here quietly.
+            // A socket closed by Dispose ends its receive here quietly, and a receive that fails
+            // drops its packet.
             try {
                 // Re-armed first, so packets that arrive while subscribers run are still picked up.
                 RegistredReceive(socket);
@@ -59,6 +60,9 @@ namespace HIPLib.Scanner {
                 size = socket.EndReceiveFrom(ar, ref remoteEP);
             }
             catch (ObjectDisposedException) {
+                return;
+            }
+            catch (SocketException) {
                 return;
             }
 
@@ -83,12 +87,13 @@ namespace HIPLib.Scanner {
 
             // Each IPv4 address gets its own socket bound to port 0 (OS-chosen), so sends leave
             // from that address and replies come back to it. A failure on one address is swallowed
-            // so the other addresses are still set up.
+            // so the other addresses are still set up; a socket not yet listed is closed.
             foreach (var itf in NetworkInterface.GetAllNetworkInterfaces()) {
                 var locIPs = itf.GetIPProperties().UnicastAddresses.Where(c => c.Address.AddressFamily == AddressFamily.InterNetwork && c.Address.Address != 0x0100007F);
                 foreach (var ip in locIPs) {
+                    Socket socket = null;
                     try {
-                        var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                        socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                         socket.Bind(new IPEndPoint(ip.Address, 0));
                         socket.EnableBroadcast = true;
                         socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(_multicastIPAddress));
@@ -96,7 +101,10 @@ namespace HIPLib.Scanner {
                         _interfaces.Add(new HIPLib.Scanner.Interface(ip, socket));
                         RegistredReceive(socket);
                     }
-                    catch (Exception) { }
+                    catch (Exception) {
+                        if (socket != null && !_interfaces.Any(c => c.Socket == socket))
+                            socket.Close();
+                    }
                 }     
             }
         }

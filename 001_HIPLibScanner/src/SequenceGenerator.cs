@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+
 namespace HIPLib.Scanner
 {
     internal static class SequenceGenerator
@@ -7,7 +9,9 @@ namespace HIPLib.Scanner
         /// <summary>
         /// Returns the next value as a string, counting from one; after int.MaxValue it wraps back
         /// to one, so it never yields zero or overflows.
+        /// Synchronized, as the send timer and the config retry call it from different threads.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         internal static string Get()
         {
             if (number == int.MaxValue)

@@ -79,6 +79,11 @@ namespace HIPLib.Scanner {
                 // into the hash. A second 401, or any status other than 200 and 400, reports
                 // Unauthorized.
                 if (status.Contains("401") && !_secondTest) {
+                    // A challenge that comes after the timeout cleared the device is dropped: that
+                    // exchange has already ended.
+                    if (_configDevice == null)
+                        return;
+
                     _secondTest = true;
                     SendConfig(GetValue(mesg, "challenge"));
                     return;
@@ -146,7 +151,7 @@ namespace HIPLib.Scanner {
                 SendTick(this, new TickEventArgs(_sendCountLimit, _sendCount));
         }
 
-        private void SendMessage(Message message, bool isBroudcast) {
+        private void SendMessage(Message message, bool isBroudcast, bool isRetry = false) {
             var addresses = _networkService.GetInterfacesIPAddress();
 
             try {
@@ -167,10 +172,13 @@ namespace HIPLib.Scanner {
                 // if the network cable is off, you also need to reinitialize the sockets
             catch (SocketException) {
                 // Empties the device list and rebuilds all sockets, then sends the same message
-                // again.
-                _devices.Clear();
+                // again, once; the trusted_ip of the failed send goes first.
+                lock (key)
+                    _devices.Clear();
                 _networkService.Init(_port, _multicastIPAddress);
-                SendMessage(message, isBroudcast);
+                message.Remove("trusted_ip");
+                if (!isRetry)
+                    SendMessage(message, isBroudcast, true);
             }
         }
 
@@ -242,7 +250,8 @@ namespace HIPLib.Scanner {
         /// </summary>
         public void Run() {
             // Each run starts from an empty list and a zero count.
-            _devices.Clear();
+            lock (key)
+                _devices.Clear();
             _sendCount = 0;
             _sendTimer.Interval = _sendPeriod;
             _sendTimer.Start();
@@ -283,7 +292,10 @@ namespace HIPLib.Scanner {
                 return;
 
             if (disposing) {
-                // The scanner owns the network service and disposes it along with itself.
+                // The scanner owns the network service and disposes it along with itself, after
+                // the timers that use it.
+                _sendTimer.Dispose();
+                _timeoutTimer.Dispose();
                 _networkService.Dispose();
                 _networkService = null;
             }

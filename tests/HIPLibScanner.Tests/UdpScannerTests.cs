@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using HIPLib.Scanner;
 using Stubs;
@@ -79,6 +84,22 @@ namespace HIPLibScanner.Tests
         }
 
         [Fact]
+        public void Configure_NetworkUnreachableThenLateChallenge_EndsOnceAsConnectionError()
+        {
+            var network = new UnreachableNetwork();
+            using (var scanner = new UdpScanner(network, true))
+            {
+                // Every send fails: the message is sent once more on rebuilt sockets, then dropped.
+                Assert.Equal(ConfigResult.ConnectionError, Configure(scanner, new Device { Dhcp = true }, "secret", 200));
+
+                ConfigResult? late = null;
+                scanner.DoneConfig += (s, e) => late = e.Result;
+                network.Reply("hip/1.0\nresponse:x-config\nstatus:401\nchallenge:1\n");
+                Assert.Null(late);
+            }
+        }
+
+        [Fact]
         public void Init_OtherPortGroupLimitAndPeriod_ScanUsesThemAndCountsToTheLimit()
         {
             using (new DeviceStub(Records, 8102, "235.255.255.240"))
@@ -112,6 +133,46 @@ namespace HIPLibScanner.Tests
                 release.WaitForExit();
                 Assert.True(release.ExitCode == 0, "exit code " + release.ExitCode + " " + error);
             }
+        }
+
+        /// <summary>
+        /// A network whose every send fails as on an unplugged cable; replies come from the test.
+        /// </summary>
+        private class UnreachableNetwork : INetworkService
+        {
+            public event DataReceivedHandler DataReceived;
+
+            private int _inits;
+
+            public void Init(int port, string multicastIPAddress)
+            {
+                // Ends a scanner that would rebuild its sockets without end.
+                if (++_inits > 10)
+                    throw new InvalidOperationException("sockets rebuilt " + _inits + " times");
+            }
+
+            public void SendBroadcast(byte[] data, UnicastIPAddressInformation address)
+            {
+                throw new SocketException((int)SocketError.NetworkUnreachable);
+            }
+
+            public void SendMulticast(byte[] data, UnicastIPAddressInformation address)
+            {
+                throw new SocketException((int)SocketError.NetworkUnreachable);
+            }
+
+            public IEnumerable<UnicastIPAddressInformation> GetInterfacesIPAddress()
+            {
+                return NetworkInterface.GetAllNetworkInterfaces().SelectMany(c => c.GetIPProperties().UnicastAddresses)
+                    .Where(c => c.Address.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(c.Address)).ToList();
+            }
+
+            public void Reply(string text)
+            {
+                DataReceived(this, new DataArgs(Encoding.UTF8.GetBytes(text), IPAddress.Loopback));
+            }
+
+            public void Dispose() { }
         }
 
         /// <summary>
