@@ -28,21 +28,21 @@ namespace HIPLib.Scanner {
         }
 
         // starts asynchronous receiving of a packet
-        private void RegistredReceive(Socket socket) {
+        private void RegisterReceive(Socket socket) {
             EndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
 
             // A new buffer is made for every receive because the next receive is armed before the
             // previous buffer is read. It travels as the async state so the callback reads the
             // matching one.
-            byte[] recieveBuffer = new byte[1536];
+            byte[] receiveBuffer = new byte[1536];
             // ignore ICMP port unreachable (a Windows-only control code)
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
                 socket.IOControl((IOControlCode)SIO_UDP_CONNRESET, new byte[] { 0, 0, 0, 0 }, null);
 
-            // receive DataArgs to recieveBuffer
+            // receive DataArgs to receiveBuffer
             // data sent from remoteEP is available through the remoteEP variable
-            socket.BeginReceiveFrom(recieveBuffer, 0, recieveBuffer.Length, SocketFlags.None, ref remoteEP,
-                c => { OnDataReceived(c, socket); }, recieveBuffer);
+            socket.BeginReceiveFrom(receiveBuffer, 0, receiveBuffer.Length, SocketFlags.None, ref remoteEP,
+                c => { OnDataReceived(c, socket); }, receiveBuffer);
         }
 
         // Completed asynchronous data reading procedure
@@ -54,7 +54,7 @@ namespace HIPLib.Scanner {
             // drops its packet.
             try {
                 // Re-armed first, so packets that arrive while subscribers run are still picked up.
-                RegistredReceive(socket);
+                RegisterReceive(socket);
 
                 // completed operation completes, retrieves DataArgs and data size
                 size = socket.EndReceiveFrom(ar, ref remoteEP);
@@ -99,7 +99,7 @@ namespace HIPLib.Scanner {
                         socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(_multicastIPAddress));
                         
                         _interfaces.Add(new HIPLib.Scanner.Interface(ip, socket));
-                        RegistredReceive(socket);
+                        RegisterReceive(socket);
                     }
                     catch (Exception) {
                         if (socket != null && !_interfaces.Any(c => c.Socket == socket))
@@ -152,8 +152,8 @@ namespace HIPLib.Scanner {
             // Only the explicit Dispose path closes the sockets. Called from the finalizer, it
             // just marks the object disposed.
             if (disposing) {
-                foreach (Interface coll in _interfaces) {
-                    coll.Dispose();
+                foreach (Interface itf in _interfaces) {
+                    itf.Dispose();
                 }
                 _interfaces = null;
             }

@@ -24,7 +24,7 @@ namespace HIPLib.Scanner {
         // config
         private Device _configDevice;
         private Timer _timeoutTimer;
-        private bool _secondTest;
+        private bool _secondTry;
         //setting
         private string _multicastIPAddress;
         
@@ -34,7 +34,7 @@ namespace HIPLib.Scanner {
         public event SendTickHandler SendTick;
         public event Action<Device> ItemChanged;
 
-        private object key = new object();
+        private object _devicesLock = new object();
         
         public UdpScanner(INetworkService networkService, bool enableBroadcast) {
             _networkService = networkService;
@@ -66,26 +66,26 @@ namespace HIPLib.Scanner {
 
         //The packet received
         private void OnDataReceived(object sender, DataArgs e) {
-            Message mesg = new Message(Encoding.UTF8.GetString(e.Data, 0, e.Data.Length));
+            Message message = new Message(Encoding.UTF8.GetString(e.Data, 0, e.Data.Length));
 
             // Any x-config reply stops the timeout. Every other packet is treated as a device
             // announcement.
-            if (GetValue(mesg, "response") == "x-config") {
+            if (GetValue(message, "response") == "x-config") {
                 _timeoutTimer.Stop();
 
-                string status = GetValue(mesg, "status");
+                string status = GetValue(message, "status");
 
                 // The first 401 is answered once by resending with the device's challenge mixed
                 // into the hash. A second 401, or any status other than 200 and 400, reports
                 // Unauthorized.
-                if (status.Contains("401") && !_secondTest) {
+                if (status.Contains("401") && !_secondTry) {
                     // A challenge that comes after the timeout cleared the device is dropped: that
                     // exchange has already ended.
                     if (_configDevice == null)
                         return;
 
-                    _secondTest = true;
-                    SendConfig(GetValue(mesg, "challenge"));
+                    _secondTry = true;
+                    SendConfig(GetValue(message, "challenge"));
                     return;
                 }
 
@@ -101,21 +101,21 @@ namespace HIPLib.Scanner {
                 }
             }
             else {                              
-                Device tmp = new Device(mesg, e.SourceAddress);
+                Device tmp = new Device(message, e.SourceAddress);
                 AddDevice(tmp);
             }
         }
         
-        private static string GetValue(Message mesg, string name) {
+        private static string GetValue(Message message, string name) {
             string value;
             // A missing key yields an empty string, so the Contains checks never see null.
-            return mesg.TryGetValue(name, out value) && value != null ? value : string.Empty;
+            return message.TryGetValue(name, out value) && value != null ? value : string.Empty;
         }
 
         // устройство уже есть в системе
         private void AddDevice(Device item) {
             // Locked because replies from several sockets can arrive at the same time.
-            lock (key) {
+            lock (_devicesLock) {
                 var device = _devices.FirstOrDefault(c => c.SerialNumber == item.SerialNumber);
 
                 // принятый пакет уже был в коллекции 
@@ -151,11 +151,11 @@ namespace HIPLib.Scanner {
                 SendTick(this, new TickEventArgs(_sendCountLimit, _sendCount));
         }
 
-        private void SendMessage(Message message, bool isBroudcast, bool isRetry = false) {
+        private void SendMessage(Message message, bool isBroadcast, bool isRetry = false) {
             var addresses = _networkService.GetInterfacesIPAddress();
 
             try {
-                if (isBroudcast) {
+                if (isBroadcast) {
                     foreach (var address in addresses)
                         _networkService.SendBroadcast(Encoding.UTF8.GetBytes(message.ToString()), address);
                 }
@@ -173,12 +173,12 @@ namespace HIPLib.Scanner {
             catch (SocketException) {
                 // Empties the device list and rebuilds all sockets, then sends the same message
                 // again, once; the trusted_ip of the failed send goes first.
-                lock (key)
+                lock (_devicesLock)
                     _devices.Clear();
                 _networkService.Init(_port, _multicastIPAddress);
                 message.Remove("trusted_ip");
                 if (!isRetry)
-                    SendMessage(message, isBroudcast, true);
+                    SendMessage(message, isBroadcast, true);
             }
         }
 
@@ -224,8 +224,8 @@ namespace HIPLib.Scanner {
             // The hash covers the password, the challenge (empty on the first try) and the message
             // text. Auth is appended afterwards, so it is not part of its own input.
             using (var sha = new SHA256Managed()) {
-                string tmp = _configDevice.Password + challenge + request.ToString();
-                request.Add("auth", Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(tmp))));
+                string authInput = _configDevice.Password + challenge + request.ToString();
+                request.Add("auth", Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(authInput))));
             }
 
             SendMessage(request, false);
@@ -250,7 +250,7 @@ namespace HIPLib.Scanner {
         /// </summary>
         public void Run() {
             // Each run starts from an empty list and a zero count.
-            lock (key)
+            lock (_devicesLock)
                 _devices.Clear();
             _sendCount = 0;
             _sendTimer.Interval = _sendPeriod;
@@ -264,7 +264,7 @@ namespace HIPLib.Scanner {
         public void SendConfig(Device device, string password, int timeout = 10000) {
             _timeoutTimer.Interval = timeout;
             _timeoutTimer.AutoReset = false;
-            _secondTest = false;
+            _secondTry = false;
 
             _configDevice = device;
             _configDevice.Password = password;
