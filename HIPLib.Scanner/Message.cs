@@ -26,7 +26,7 @@ namespace HIPLib.Scanner {
 
             // Text without the header yields an empty message, so the scanner sees no response
             // field.
-            if (strings.Length == 0 || strings[0].StartsWith("hip/1.0") == false)
+            if (strings.Length == 0 || strings[0].StartsWith(MessageConst.HIP) == false)
                 return;
 
             // Lines not in name-colon form are skipped. A name with nothing after the colon gets
@@ -54,7 +54,7 @@ namespace HIPLib.Scanner {
 
             // AppendLine ends lines with Environment.NewLine. The parser splits on '\n' and trims
             // '\r', so both line endings read back.
-            sb.AppendLine("hip/1.0");
+            sb.AppendLine(MessageConst.HIP);
 
             foreach (var key in Keys) {
                 sb.AppendLine(key + ":" + this[key]);

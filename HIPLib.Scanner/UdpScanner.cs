@@ -70,31 +70,31 @@ namespace HIPLib.Scanner {
 
             // Any x-config reply stops the timeout. Every other packet is treated as a device
             // announcement.
-            if (GetValue(message, "response") == "x-config") {
+            if (GetValue(message, MessageConst.RESPONSE) == MessageConst.X_CONFIG) {
                 _timeoutTimer.Stop();
 
-                string status = GetValue(message, "status");
+                string status = GetValue(message, MessageConst.STATUS);
 
                 // The first 401 is answered once by resending with the device's challenge mixed
                 // into the hash. A second 401, or any status other than 200 and 400, reports
                 // Unauthorized.
-                if (status.Contains("401") && !_secondTry) {
+                if (status.Contains(MessageConst.CODE_401) && !_secondTry) {
                     // A challenge that comes after the timeout cleared the device is dropped: that
                     // exchange has already ended.
                     if (_configDevice == null)
                         return;
 
                     _secondTry = true;
-                    SendConfig(GetValue(message, "challenge"));
+                    SendConfig(GetValue(message, MessageConst.CHALLENGE));
                     return;
                 }
 
                 if (DoneConfig != null) {
                     ConfigResult configResponse = ConfigResult.Unauthorized;
 
-                    if (status.Contains("200"))
+                    if (status.Contains(MessageConst.CODE_200))
                         configResponse = ConfigResult.Ok;
-                    else if (status.Contains("400"))
+                    else if (status.Contains(MessageConst.CODE_400))
                         configResponse = ConfigResult.BadRequest;
 
                     DoneConfig(this, new DoneEventArgs(configResponse));
@@ -163,9 +163,9 @@ namespace HIPLib.Scanner {
                     foreach (var address in _networkService.GetInterfacesIPAddress()) {
                         // Each interface gets its own trusted_ip. It is removed after the send
                         // because Dictionary.Add throws on a key that is already present.
-                        message.Add("trusted_ip", GetTrustedIP(address.Address, address.IPv4Mask).ToString());
+                        message.Add(MessageConst.TRUSTED_IP, GetTrustedIP(address.Address, address.IPv4Mask).ToString());
                         _networkService.SendMulticast(Encoding.UTF8.GetBytes(message.ToString()), address);
-                        message.Remove("trusted_ip");
+                        message.Remove(MessageConst.TRUSTED_IP);
                     }
                 }
             }
@@ -176,7 +176,7 @@ namespace HIPLib.Scanner {
                 lock (_devicesLock)
                     _devices.Clear();
                 _networkService.Init(_port, _multicastIPAddress);
-                message.Remove("trusted_ip");
+                message.Remove(MessageConst.TRUSTED_IP);
                 if (!isRetry)
                     SendMessage(message, isBroadcast, true);
             }
@@ -185,15 +185,15 @@ namespace HIPLib.Scanner {
         private void SendRequest() {
             Message request = new Message();
             if (_enableBroadcast) {
-                request.Add("request", "echo");
+                request.Add(MessageConst.REQUEST, MessageConst.ECHO);
                 SendMessage(request, true);
             }
 
             // The same message object is reused, so it is cleared before the discover fields go
             // in.
             request.Clear();
-            request.Add("request", "x-discover");
-            request.Add("seq", SequenceGenerator.Get().ToString());
+            request.Add(MessageConst.REQUEST, MessageConst.X_DISCOVER);
+            request.Add(MessageConst.SEQUENCE, SequenceGenerator.Get().ToString());
             SendMessage(request, false);
         }
 
@@ -209,23 +209,23 @@ namespace HIPLib.Scanner {
             // leave a stale timeout running.
             _timeoutTimer.Start();
             Message request = new Message();
-            request.Add("request", "x-config");
-            request.Add("seq", SequenceGenerator.Get());
-            request.Add("mac-address", _configDevice.MacAddress);
-            request.Add("serial-number", _configDevice.SerialNumber);
-            request.Add("dhcp-enabled", _configDevice.Dhcp ? "1" : "0");
+            request.Add(MessageConst.REQUEST, MessageConst.X_CONFIG);
+            request.Add(MessageConst.SEQUENCE, SequenceGenerator.Get());
+            request.Add(MessageConst.MAC_ADDRESS, _configDevice.MacAddress);
+            request.Add(MessageConst.SERIAL_NUMBER, _configDevice.SerialNumber);
+            request.Add(MessageConst.DHCP_ENABLED, _configDevice.Dhcp ? "1" : "0");
 
             if (!_configDevice.Dhcp) {
-                request.Add("ip-address", _configDevice.IpAddress);
-                request.Add("net-mask", _configDevice.NetMask);
-                request.Add("default-gateway", _configDevice.Gateway);
+                request.Add(MessageConst.IP_ADDRESS, _configDevice.IpAddress);
+                request.Add(MessageConst.NET_MASK, _configDevice.NetMask);
+                request.Add(MessageConst.DEFAULT_GATEWAY, _configDevice.Gateway);
             }
 
             // The hash covers the password, the challenge (empty on the first try) and the message
             // text. Auth is appended afterwards, so it is not part of its own input.
             using (var sha = new SHA256Managed()) {
                 string authInput = _configDevice.Password + challenge + request.ToString();
-                request.Add("auth", Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(authInput))));
+                request.Add(MessageConst.AUTH, Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(authInput))));
             }
 
             SendMessage(request, false);
