@@ -71,7 +71,7 @@ namespace HIPLib.Scanner {
 
             // notify the subscribers(if any) of the appearance of data
             if (DataReceived != null)
-                DataReceived(this, new DataArgs(data, ((remoteEP as IPEndPoint).Address)));
+                DataReceived(this, new DataArgs(data, (remoteEP as IPEndPoint).Address));
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace HIPLib.Scanner {
             // from that address and replies come back to it. A failure on one address is swallowed
             // so the other addresses are still set up; a socket not yet listed is closed.
             foreach (var itf in NetworkInterface.GetAllNetworkInterfaces()) {
-                var locIPs = itf.GetIPProperties().UnicastAddresses.Where(c => c.Address.AddressFamily == AddressFamily.InterNetwork && c.Address.Address != 0x0100007F);
+                var locIPs = itf.GetIPProperties().UnicastAddresses.Where(c => c.Address.AddressFamily == AddressFamily.InterNetwork && !c.Address.Equals(IPAddress.Loopback));
                 foreach (var ip in locIPs) {
                     Socket socket = null;
                     try {
@@ -98,7 +98,7 @@ namespace HIPLib.Scanner {
                         socket.EnableBroadcast = true;
                         socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(_multicastIPAddress));
                         
-                        _interfaces.Add(new HIPLib.Scanner.Interface(ip, socket));
+                        _interfaces.Add(new Interface(ip, socket));
                         RegisterReceive(socket);
                     }
                     catch (Exception) {

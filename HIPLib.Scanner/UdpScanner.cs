@@ -101,8 +101,7 @@ namespace HIPLib.Scanner {
                 }
             }
             else {                              
-                Device tmp = new Device(message, e.SourceAddress);
-                AddDevice(tmp);
+                AddDevice(new Device(message, e.SourceAddress));
             }
         }
         
@@ -193,7 +192,7 @@ namespace HIPLib.Scanner {
             // in.
             request.Clear();
             request.Add(MessageConst.REQUEST, MessageConst.X_DISCOVER);
-            request.Add(MessageConst.SEQUENCE, SequenceGenerator.Get().ToString());
+            request.Add(MessageConst.SEQUENCE, SequenceGenerator.Get());
             SendMessage(request, false);
         }
 
